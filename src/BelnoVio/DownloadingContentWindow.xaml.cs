@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using QuadaRoCommonLibrary;
+
+namespace BelnoVio
+{
+    /// <summary>
+    /// Interaction logic for DownloadingContentWindow.xaml
+    /// </summary>
+    public partial class DownloadingContentWindow : UserControl
+    {   
+        /// <summary>
+        /// Content only; PopupWindow listens for the double-click on this control.
+        /// </summary>
+        public DownloadingContentWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
