@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using QuadaRoAgentCommon.datacontracts.subscriptions;
 using BelnoVio.Interactions;
-using QuadaRoCommonLibrary;
 using BelnoVio.Properties;
 using AppStore.Dashboard;
 using System.Windows.Media.Animation;
 using System.Windows;
 using AppStore.Dashboard.Controls;
 using System.Diagnostics;
-using AppStore.Control;
 using System.Timers;
-using BelnoVio.connection;
 using com.quadaro.commons;
 
 namespace BelnoVio
@@ -28,7 +25,7 @@ namespace BelnoVio
         /// Created when the type is first used, so it exists before InitStatusWindow runs; the null
         /// checks on it below can never fail.
         /// </summary>
-        private static readonly Dashboard dashboard = new Dashboard();
+        private static readonly global::AppStore.Dashboard.Dashboard dashboard = new global::AppStore.Dashboard.Dashboard();
         public PopupWindow downloadWindow = null;
         /// <summary>
         /// Set when a show or hide is requested and cleared in the matching Completed handler, so

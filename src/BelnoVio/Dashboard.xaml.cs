@@ -201,7 +201,7 @@ namespace BelnoVio
         /// Handles event for Update button, triggered when the Version View Update
         /// button is clicked
         /// </summary>
-        public event UpdateButtonClickedDelegate UpdateButtonClicked;
+        public event AgentUI.UpdateButtonClickedDelegate UpdateButtonClicked;
 
         /// <summary>
         /// Handles the event for Update Versions button, triggered when the Versions
@@ -228,10 +228,9 @@ namespace BelnoVio
         /// </summary>
         public ViewModels.DashboardViewModel ViewModel
         {
-            // The view model is created lazily and shares the version update view's model. This
-            // means versionUpdateView must already exist, so it is first touched after
-            // InitializeComponent.
-            get { return _viewModel ?? (_viewModel = new DashboardViewModel(versionUpdateView.ViewModel)); }
+            // The view model is created lazily. The version update view keeps its own
+            // VersionUpdateViewModel, which is no UpdatesViewModel, so none is shared here.
+            get { return _viewModel ?? (_viewModel = new DashboardViewModel()); }
         }
 
         DashboardViewModel _viewModel;
@@ -310,7 +309,7 @@ namespace BelnoVio
         private void ViewModel_VersionRequiredClicked(object tag)
         {
             Strategy Strategy = (Strategy)tag;
-            AgentUI.ShowUpdateManager();
+            AgentUI.ShowNewVersionPage();
         }
 
         private void ViewModelWorkspaceControlClicked(object tag)
@@ -381,7 +380,7 @@ namespace BelnoVio
         private void viewWorkspace_OnVersionRequiredClick(object tag)
         {
             Strategy Strategy = (Strategy)tag;
-            AgentUI.ShowUpdateManager();
+            AgentUI.ShowNewVersionPage();
         }
 
         private void item_OnItemClicked(object tag)

@@ -56,7 +56,7 @@ namespace BelnoVio
         private void viewWorkspace_OnVersionRequiredClick(object tag)
         {
             Strategy strategy = (Strategy)tag;
-            AgentUI.ShowUpdateManager();
+            AgentUI.ShowNewVersionPage();
         }
 
         #region IUIDialog Members

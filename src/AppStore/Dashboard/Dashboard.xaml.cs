@@ -22,6 +22,7 @@ using BelnoVio.Model;
 using BelnoVio.Properties;
 using BelnoVio.Utils;
 using BelnoVio.ViewModels;
+using StrategyDashboardItemContext = AppStore.Dashboard.Controls.StrategyDashboardItemContext;
 
 namespace AppStore.Dashboard
 {

@@ -137,6 +137,21 @@ namespace AppStore.Dashboard
             Visibility = visible ? Visibility.Visible : Visibility.Hidden;
         }
 
+        /// <summary>
+        /// Drops the product's key and its rows, so the name can be added again.
+        /// </summary>
+        public void Remove(string name)
+        {
+            lock (_locker)
+            {
+                infos.Remove(name);
+                foreach (var row in DownloadItemList.Items.Cast<DashboardItem>().Where(item => item.ProductName.Equals(name)).ToList())
+                {
+                    DownloadItemList.Items.Remove(row);
+                }
+            }
+        }
+
         public void Clear()
         {
             lock (_locker)

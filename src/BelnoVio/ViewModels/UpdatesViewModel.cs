@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Input;
 using log4net;
 using Microsoft.Win32;
-using BelnoVio.AppStore.Dashboard;
 using BelnoVio.Interactions;
 using BelnoVio.Model;
 using BelnoVio.Utils;

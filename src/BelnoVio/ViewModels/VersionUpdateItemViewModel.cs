@@ -40,6 +40,7 @@ namespace BelnoVio.ViewModels
         private Boolean _isTrial = true;
         private Boolean _isTrialSubscribe = true;
         private string _trialDetail;
+        private string _expiringLinkText;
         private Boolean _isSubscription = true;
 
         // object to use for version on viewmodel if needed
@@ -335,6 +336,23 @@ namespace BelnoVio.ViewModels
             {
                 _isTrialSubscribe = value;
                 this.OnPropertyChanged("IsTrialSubscribe");
+            }
+        }
+
+        /// <summary>
+        /// Gets or Sets ExpiringLinkText
+        /// </summary>
+        /// <value>ExpiringLinkText</value>
+        public string ExpiringLinkText
+        {
+            get
+            {
+                return _expiringLinkText;
+            }
+            set
+            {
+                _expiringLinkText = value;
+                this.OnPropertyChanged("ExpiringLinkText");
             }
         }
 

@@ -21,9 +21,9 @@ namespace BelnoVio.ViewModels
         public event Dashboard.VersionCloseDelegate CloseButtonClicked;
         public event Dashboard.DailyLogicDisplayDelegate DailyLogicDisplayChecked;
 
-        public event ProductLaunchButtonViewModel.OnSelectDelegate WorkspaceLaunchClicked;
-        public event ProductLaunchButtonViewModel.OnSelectDelegate VersionRequiredClicked;
-        public event ProductLaunchButtonViewModel.OnSelectDelegate SubscribeClicked;
+        public event DashboardEventManager.OnSelectDelegate WorkspaceLaunchClicked;
+        public event DashboardEventManager.OnSelectDelegate VersionRequiredClicked;
+        public event DashboardEventManager.OnSelectDelegate SubscribeClicked;
 
         private bool _DisableDailyDisplay = true;
         private const int ItemNameMaxLength = 40;
@@ -229,7 +229,7 @@ namespace BelnoVio.ViewModels
             VersionUpdateItemViewModel responseVersion = new VersionUpdateItemViewModel
             {
                 Id = itemInfo.ID,
-                Name = (itemInfo.name.Length > ItemNameMaxLength) ? itemInfo.name.Substring(0, ItemNameMaxLength) + "..." : itemInfo.name,
+                ProductName = (itemInfo.name.Length > ItemNameMaxLength) ? itemInfo.name.Substring(0, ItemNameMaxLength) + "..." : itemInfo.name,
                 IsDownloading = (itemInfo.status == Status.Downloading),
                 IsPendingUpdate = (itemInfo.status == Status.PendingUpdate),
                 IsReady = (itemInfo.status == Status.Active),
@@ -238,7 +238,7 @@ namespace BelnoVio.ViewModels
                 MinBuild = itemInfo.MinBuild,
                 IsWorkspaceEnabled=itemInfo.hasWorkspace,
             };
-            responseVersion.UpdateButtonClicked += new Dashboard.UpdateButtonClickedDelegate(VersionItemUpdateButtonClicked);
+            responseVersion.UpdateButtonClicked += VersionItemUpdateButtonClicked;
             responseVersion.WorkspaceButtonClicked += new VersionUpdateItemViewModel.OnWorkspaceControlClickDelegate(VersionItemWorkspaceButtonClicked);
             responseVersion.SetProductLaunch();
             // ExpiringLinkText is set only for Expiring, Expired and qualifying Error items; for

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using QuadaRoAgentCommon.datacontracts.subscriptions;
-using QuadaRoAgentCommon.datacontracts.update;
 
 using QuadaRoAgentCommon.commonutils.subscriptions;
 using BelnoVio;
