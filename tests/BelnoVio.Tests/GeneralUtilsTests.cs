@@ -18,5 +18,12 @@ namespace BelnoVio.Tests
         {
             Assert.Equal(expected, GeneralUtils.GetStatusfromVersionStatus(versionStatus));
         }
+
+        [Fact]
+        public void VersionNumberTakesTheResourceWordInPlaceOfItsOwn()
+        {
+            Assert.Equal("", GeneralUtils.GetVersionNumber(""));
+            Assert.Equal("Version 2.1", GeneralUtils.GetVersionNumber("Version 2.1 "));
+        }
     }
 }
