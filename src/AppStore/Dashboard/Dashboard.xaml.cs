@@ -347,8 +347,8 @@ namespace AppStore.Dashboard
         }
 
         /// <summary>
-        /// One-shot: the timer stops itself on its first tick. Dispatcher.CurrentDispatcher here
-        /// belongs to the timer's thread-pool thread, not to the window's UI thread.
+        /// One-shot: the timer stops itself on its first tick. The refresh is handed to the
+        /// window's own dispatcher, since the tick comes on a thread-pool thread.
         /// </summary>
         private void OnTimedEvent(Object source, ElapsedEventArgs e)
         {
@@ -356,7 +356,7 @@ namespace AppStore.Dashboard
 
             timer.Stop();
 
-            Dispatcher.CurrentDispatcher.Invoke(
+            Dispatcher.Invoke(
                 DispatcherPriority.ApplicationIdle
                 , new ThreadStart(this.ExecuteSubscriptionsRequest));
         }
