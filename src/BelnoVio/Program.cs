@@ -5,6 +5,7 @@ using System.Windows;
 using BelnoVio.Interactions;
 using BelnoVio.Model;
 using BelnoVio.Utils;
+using QuadaRoAgentCommon.commonutils.subscriptions;
 using QuadaRoAgentCommon.datacontracts.subscriptions;
 using QuadaRoAgentServer.subscriptions;
 using QuadaRoNetworkLibrary.EasyLanguage;
@@ -50,11 +51,28 @@ namespace BelnoVio
             DashboardEventManager.OnSubscribeClick += tag => AgentUI.ShowSubscriptionPage(FriendlyName(tag));
             DashboardEventManager.OnRemoveProductClick += tag => AgentUI.ShowUnsubscriptionPage(FriendlyName(tag));
             DashboardEventManager.OnVersionRequiredClick += tag => AgentUI.ShowNewVersionPage();
-            DashboardEventManager.OnViewWorkspaceClick += tag => Interop.Launch(tag, null);
+            DashboardEventManager.OnViewWorkspaceClick += OpenWorkspace;
 
             agentUI.ShowConnectingDialog(true);
             agentUI.ShowDashboard();
             Refresh();
+        }
+
+        /// <summary>
+        /// A product with trading apps lets the user choose the app to launch; any other opens its
+        /// workspace.
+        /// </summary>
+        private void OpenWorkspace(object tag)
+        {
+            var product = tag as Strategy;
+            if (product != null && product.Components.Any(VersionUtils.IsTradingApp))
+            {
+                agentUI.DisplayDashboardTradingAppUi(product);
+            }
+            else
+            {
+                Interop.Launch(tag, null);
+            }
         }
 
         private static string FriendlyName(object strategy)
