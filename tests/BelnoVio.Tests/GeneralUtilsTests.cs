@@ -1,5 +1,6 @@
 using BelnoVio.Interactions;
 using BelnoVio.Utils;
+using BelnoVio.ViewModels;
 using QuadaRoAgentCommon.datacontracts.subscriptions;
 using Xunit;
 
@@ -24,6 +25,28 @@ namespace BelnoVio.Tests
         {
             Assert.Equal("", GeneralUtils.GetVersionNumber(""));
             Assert.Equal("Version 2.1", GeneralUtils.GetVersionNumber("Version 2.1 "));
+        }
+    }
+
+    [Collection("Platform")]
+    public class PartnerTests
+    {
+        [Theory]
+        [InlineData("9", GeneralUtils.Partner.IXVIREL, "Provided automatically by Ixvirel")]
+        [InlineData("13", GeneralUtils.Partner.TALDENIX, "Provided automatically by Taldenix")]
+        [InlineData("14", GeneralUtils.Partner.APEX, "Provided automatically by Apex")]
+        [InlineData("15", GeneralUtils.Partner.GALAXY, "Provided automatically by Galaxy")]
+        [InlineData("1", GeneralUtils.Partner.QUADARO, "Provided automatically")]
+        public void PlatformPartnerIdPicksThePartnerAndTheUpdateRowsAutoInstallLabel(string partnerId, GeneralUtils.Partner partner, string label)
+        {
+            using (new PlatformVariable("PLATFORM_PARTNER_ID", partnerId))
+            {
+                var updates = new UpdatesViewModel();
+                updates.InitPendingVersions(new[] { Make.Row(Make.Version(1, "Alpha", "2"), Status.PendingUpdate) });
+
+                Assert.Equal(partner, GeneralUtils.PartnerInstalled);
+                Assert.Equal(label, Assert.Single(updates.PendingItems).AutoLabel);
+            }
         }
     }
 }
