@@ -34,14 +34,8 @@ namespace QuadaRoAgentCommon.datacontracts.subscriptions
     /// </summary>
     public class StrategyComponent
     {
-        public string name;
+        public string Name { get; set; }
         public int ProgId;
-
-        public string Name
-        {
-            get { return name; }
-            set { name = value; }
-        }
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ namespace QuadaRoAgentCommon.commonutils.subscriptions
 
         public static bool IsTradingApp(StrategyComponent component)
         {
-            return component.name != null && component.name.StartsWith(TradingAppPrefix, StringComparison.Ordinal);
+            return component.Name != null && component.Name.StartsWith(TradingAppPrefix, StringComparison.Ordinal);
         }
 
         public static bool IsAutoInstallProduct(int minorVersion)

@@ -13,7 +13,7 @@ namespace BelnoVio.Tests
         {
             var product = new Strategy { ItemName = "Alpha" };
             for (int i = 0; i < components.Length; i++)
-                product.Components.Add(new StrategyComponent { name = components[i], ProgId = i + 1 });
+                product.Components.Add(new StrategyComponent { Name = components[i], ProgId = i + 1 });
             return product;
         }
 

@@ -87,7 +87,7 @@ namespace BelnoVio.ViewModels
                 return;
             }
 
-            var sortedApps = tradingApps.OrderBy(c => c.name);
+            var sortedApps = tradingApps.OrderBy(c => c.Name);
             // Name is set before DisplayName in the initializer because the DisplayName setter
             // strips the product name prefix and needs Name already set.
             foreach (var ta in sortedApps.Select(app => new TradingAppsViewModelItem

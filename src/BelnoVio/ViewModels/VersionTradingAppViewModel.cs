@@ -92,7 +92,7 @@ namespace BelnoVio.ViewModels {
             if (!components.Any())
                 return;
 
-            var orderedList = components.OrderBy(c => c.name);
+            var orderedList = components.OrderBy(c => c.Name);
             // Name must be assigned before DisplayName, because the DisplayName setter strips the
             // "Name_" part and reads Name.
             foreach (var item in orderedList.Select(app => new VersionTradingAppItemViewModel { Id = app.ProgId, Name = product.ItemName, DisplayName = app.Name })) {
