@@ -29,12 +29,12 @@ namespace BelnoVio
         }
 
         /// <summary>
-        /// The name is ignored: the first added account is always selected, and with no accounts
-        /// added SelectedIndex 0 is out of range.
+        /// Selects the account added under this name; a name that was never added leaves nothing
+        /// selected.
         /// </summary>
         public void SelectAccount(string accountName)
         {
-            this.autoTradingSettingsControl.accountComboBox.SelectedIndex = 0;
+            this.autoTradingSettingsControl.accountComboBox.SelectedItem = accountName;
         }
 
         /// <summary>
