@@ -122,12 +122,7 @@ namespace BelnoVio.ViewModels
             // If the item is already in the list - This will be an updated version of our current item
             if (existingItem != null)
             {
-                // Only the state and workspace flags are copied onto an existing row; name,
-                // version and trial details stay as they were.
-                existingItem.IsDownloading = (itemInfo.status == Status.Downloading);
-                existingItem.IsPendingUpdate = (itemInfo.status == Status.PendingUpdate);
-                existingItem.IsReady = (itemInfo.status == Status.Active);
-                existingItem.IsWorkspaceEnabled = itemInfo.hasWorkspace;
+                PendingItems[PendingItems.IndexOf(existingItem)] = updatedItem;
             }
             else
             {
