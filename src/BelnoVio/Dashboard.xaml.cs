@@ -563,6 +563,7 @@ namespace BelnoVio
                     if (trialItem != null)
                     {
                         strategyTrialList.Children.Remove(trialItem);
+                        infot.Remove(itemInfo.name);
                     }
                 }
                 else if (itemInfo.association == AssociationType.Trial)
@@ -626,6 +627,7 @@ namespace BelnoVio
                     if (subItem != null)
                     {
                         strategyList.Children.Remove(subItem);
+                        infos.Remove(itemInfo.name);
                     }
                     
                 }
@@ -692,11 +694,11 @@ namespace BelnoVio
                     var searches = strategyList.Children.Cast<StrategyDashboardItem>().Where(searchItem => (string)searchItem.itemLabel.Tag == itemName);
                     if (searches.Any())
                     {
-                        foreach (StrategyDashboardItem item in searches.OfType<StrategyDashboardItem>())
+                        foreach (StrategyDashboardItem item in searches.OfType<StrategyDashboardItem>().ToList())
                         {
                             lock (locker)
                             {
-                                infos.Remove(item.Content.ToString());
+                                infos.Remove((string)item.itemLabel.Tag);
                                 strategyList.Children.Remove(item);
                             }
                             item.OnItemClicked -= item_OnItemClicked;
@@ -710,11 +712,11 @@ namespace BelnoVio
                     var searches = strategyTrialList.Children.Cast<StrategyDashboardItem>().Where(searchItem => (string)searchItem.itemLabel.Tag == itemName);
                     if (searches.Any())
                     {
-                        foreach (StrategyDashboardItem item in searches.OfType<StrategyDashboardItem>())
+                        foreach (StrategyDashboardItem item in searches.OfType<StrategyDashboardItem>().ToList())
                         {
                             lock (locker)
                             { 
-                                infot.Remove(item.Content.ToString());
+                                infot.Remove((string)item.itemLabel.Tag);
                                 strategyTrialList.Children.Remove(item);
                             }
                             item.OnItemClicked -= item_OnItemClicked;

@@ -585,6 +585,7 @@ namespace AppStore.Dashboard
                     if (trialItem != null)
                     {
                         StrategyTrialList.Children.Remove(trialItem);
+                        infot.Remove(itemInfo.name);
                     }
                     // targetForWorkspace must be a Strategy or null; any other type makes this
                     // cast throw.
@@ -655,6 +656,7 @@ namespace AppStore.Dashboard
                     if (subItem != null)
                     {
                         StrategyList.Children.Remove(subItem);
+                        infos.Remove(itemInfo.name);
                     }
                     item.ProductLaunchViewModel.Tag = (Strategy)itemInfo.targetForWorkspace;
                     item.ProductLaunchViewModel.ViewWorkspaceEnable = itemHasWorkSpace;
@@ -696,9 +698,8 @@ namespace AppStore.Dashboard
         }
 
         /// <summary>
-        /// Removes every row with this product name from both lists. Map keys are taken from
-        /// item.Content, so an entry is cleared only if Content's text equals the name it was
-        /// stored under. Any exception is logged and swallowed.
+        /// Removes every row with this product name from both lists, with its entry in the sorted
+        /// name maps. Any exception is logged and swallowed.
         /// </summary>
         public void Remove(string itemName)
         {
@@ -716,7 +717,7 @@ namespace AppStore.Dashboard
                                {
                                    lock (locker)
                                    {
-                                       infos.Remove(item.Content.ToString());
+                                       infos.Remove(item.ProductName);
                                        StrategyList.Children.Remove(item);
                                    }
                                    item.OnItemClicked -= item_OnItemClicked;
@@ -737,7 +738,7 @@ namespace AppStore.Dashboard
                                {
                                    lock (locker)
                                    {
-                                       infot.Remove(item.Content.ToString());
+                                       infot.Remove(item.ProductName);
                                        StrategyTrialList.Children.Remove(item);
                                    }
                                    item.OnItemClicked -= item_OnItemClicked;
