@@ -471,7 +471,7 @@ namespace AppStore.Dashboard
                 // The target keeps the midpoint of the gap between it and its lower neighbour, and
                 // the new item takes the target's old value. Example: target 2147483647 and source
                 // 0 give the target 1073741823, and the new item gets 2147483647.
-                int newTargetZindex = (targetZindex - sourceZindex) / 2;
+                int newTargetZindex = sourceZindex + (targetZindex - sourceZindex) / 2;
                 target.SetValue(Panel.ZIndexProperty, newTargetZindex);
                 item.SetValue(Panel.ZIndexProperty, targetZindex);
             }
@@ -483,12 +483,20 @@ namespace AppStore.Dashboard
                 int sourceZindex = (Int32)source.GetValue(Panel.ZIndexProperty);
                 int targetZindex = (Int32)target.GetValue(Panel.ZIndexProperty);
 
-                // Same halving as above, applied one slot down. Each insert halves a gap, so about
-                // 31 inserts into the same gap exhaust the int range and two rows can end up with
-                // equal z-indexes.
-                int newSourceZindex = (targetZindex - sourceZindex) / 2;
-                source.SetValue(Panel.ZIndexProperty, newSourceZindex);
-                item.SetValue(Panel.ZIndexProperty, sourceZindex);
+                // Same midpoint as above, one slot down. An appended item goes below the source,
+                // which keeps the midpoint; an inserted item goes between target and source and
+                // takes the midpoint itself. Each insert halves a gap, so about 31 inserts into the
+                // same gap exhaust the int range and two rows can end up with equal z-indexes.
+                int newSourceZindex = sourceZindex + (targetZindex - sourceZindex) / 2;
+                if (isAdd)
+                {
+                    source.SetValue(Panel.ZIndexProperty, newSourceZindex);
+                    item.SetValue(Panel.ZIndexProperty, sourceZindex);
+                }
+                else
+                {
+                    item.SetValue(Panel.ZIndexProperty, newSourceZindex);
+                }
             }
             return item;
         }
