@@ -762,6 +762,7 @@ namespace BelnoVio
             BringWindowToTop(hwnd);
             SetWindowPos(hwnd, HWND_TOPMOST, 0, 0, 0, 0, flags);
             SetWindowPos(hwnd, HWND_NOTOPMOST, 0, 0, 0, 0, flags);
+            this.Topmost = false;
             BringWindowToTop(hwnd);
 
             // A minimized window is restored before it is activated, because activating alone

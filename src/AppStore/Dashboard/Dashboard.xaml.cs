@@ -810,6 +810,7 @@ namespace AppStore.Dashboard
             BringWindowToTop(hWnd);
             SetWindowPos(hWnd, HWND_TOP, 0, 0, 0, 0, flags);
             SetWindowPos(hWnd, HWND_BOTTOM, 0, 0, 0, 0, flags);
+            this.Topmost = false;
             BringWindowToTop(hWnd);
             if (IsIconic(hWnd))
             {
