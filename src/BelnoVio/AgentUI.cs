@@ -548,9 +548,9 @@ namespace BelnoVio
 
         public void UpdateViewWorkspaceButtonAsync(DashboardItem item)
         {
-            // Passes the item's Content as text; a null Content would throw here.
+            // Passes the item's product name, the name its row was added under.
             if (item != null && OnUpdateWorkspaceButton != null)
-                OnUpdateWorkspaceButton(item.Content.ToString());
+                OnUpdateWorkspaceButton(item.ProductName);
         }
 
         public delegate void UpdateButtonClickedDelegate(object tag);
