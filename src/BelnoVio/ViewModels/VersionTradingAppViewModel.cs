@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel; //ObservableCollection
-using System.Threading;
 using System.Windows.Input;
 using QuadaRoAgentCommon.commonutils.subscriptions;
 using QuadaRoAgentCommon.datacontracts.subscriptions;
@@ -15,40 +14,13 @@ namespace BelnoVio.ViewModels {
         private const int ItemNameMaxLength = 40;
 
         #region privates
-        private OnTradingAppSelectedDelegate _onTradingAppSelected;
-
         private ObservableCollection<VersionTradingAppItemViewModel> _tradingApps;
         private Strategy CurrentProduct { get; set; }
         #endregion
 
         #region delegates
         public event Dashboard.VersionCloseDelegate CancelButtonClicked;
-        /// <summary>
-        /// Lock-free add: if another thread swaps the handler list between the read and the
-        /// exchange, the loop retries with the newer list, so no subscription is lost.
-        /// </summary>
-        public event OnTradingAppSelectedDelegate LaunchButtonClicked {
-            add {
-                OnTradingAppSelectedDelegate launchButtonClicked;
-                var newLaunchButtonClicked = _onTradingAppSelected;
-                do {
-                    launchButtonClicked = newLaunchButtonClicked;
-                    var onTradingAppSelectedDelegate = (OnTradingAppSelectedDelegate)Delegate.Combine(launchButtonClicked, value);
-                    newLaunchButtonClicked = Interlocked.CompareExchange(ref _onTradingAppSelected, onTradingAppSelectedDelegate, launchButtonClicked);
-                } while (newLaunchButtonClicked != launchButtonClicked);
-            }
-            // Same retry loop as add; removing a handler that is not subscribed leaves the list
-            // unchanged.
-            remove {
-                OnTradingAppSelectedDelegate launchButtonClicked;
-                var newLaunchButtonClicked = _onTradingAppSelected;
-                do {
-                    launchButtonClicked = newLaunchButtonClicked;
-                    var onTradingAppSelectedDelegate = (OnTradingAppSelectedDelegate)Delegate.Remove(launchButtonClicked, value);
-                    newLaunchButtonClicked = Interlocked.CompareExchange(ref _onTradingAppSelected, onTradingAppSelectedDelegate, launchButtonClicked);
-                } while (newLaunchButtonClicked != launchButtonClicked);
-            }
-        }
+        public event OnTradingAppSelectedDelegate LaunchButtonClicked;
         public ObservableCollection<VersionTradingAppItemViewModel> TradingApps { get { return _tradingApps; } set { _tradingApps = value; OnPropertyChanged("TradingApps"); } }
         #endregion
         public VersionTradingAppViewModel() {
@@ -106,8 +78,8 @@ namespace BelnoVio.ViewModels {
         /// after every launch, even with no subscriber.
         /// </summary>
         void AppitemLaunchButtonClicked(object tag) {
-            if (_onTradingAppSelected != null)
-                _onTradingAppSelected(CurrentProduct, tag.ToString());
+            if (LaunchButtonClicked != null)
+                LaunchButtonClicked(CurrentProduct, tag.ToString());
 
             CancelCommandExecute();
         }
