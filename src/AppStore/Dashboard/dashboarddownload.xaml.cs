@@ -72,12 +72,12 @@ namespace AppStore.Dashboard
                 // A row can open its workspace only when the item is not in error and has a
                 // workspace.
                 var launchViewEnabled = itemInfo.status != Status.Error && itemInfo.hasWorkspace;
-                var containsLastele = ((Strategy)itemInfo.tagData).Builds;
-                var lastele = containsLastele.Last();
+                var builds = ((Strategy)itemInfo.tagData).Builds;
+                var maxBuildNumber = builds.Last();
                 var minorVersion = ((Strategy)itemInfo.tagData).MinorVersion;
                 // The last argument is true only when exactly one item was already listed before
                 // this one is added.
-                var statusContext = new StrategyDashboardItemContext(itemInfo.MinBuild, lastele, itemInfo.association,
+                var statusContext = new StrategyDashboardItemContext(itemInfo.MinBuild, maxBuildNumber, itemInfo.association,
                     itemInfo.trialFinalization, launchViewEnabled, minorVersion, infos.Count.Equals(1));
                 
                 var row = new DashboardItem(statusContext)
@@ -97,8 +97,8 @@ namespace AppStore.Dashboard
 
                 // Whole days left in the trial, comparing dates only. A trial ending tomorrow
                 // gives 1, today gives 0, and yesterday gives -1.
-                var tradialDays = (row.Context.TrialFinalization.Date.Subtract(DateTime.Now.Date)).Days;
-                row.SetVisible(row.Context.Association, itemInfo.status, tradialDays, "");
+                var trialDaysLeft = row.Context.TrialFinalization.Date.Subtract(DateTime.Now.Date).Days;
+                row.SetVisible(row.Context.Association, itemInfo.status, trialDaysLeft, "");
                 row.ProductLaunchViewModel.UpdateOpacity();
 
                 // Must come before IndexOfKey, since the index is read from the list that now

@@ -58,11 +58,11 @@ namespace AppStore.Dashboard
             {
                 var launchViewEnabled = itemInfo.status != Status.Error && itemInfo.hasWorkspace;
                 // The item's tagData must be a Strategy with at least one build, or Last() throws.
-                var getLastele = ((Strategy)itemInfo.tagData).Builds;
+                var builds = ((Strategy)itemInfo.tagData).Builds;
                 var minorVersion = ((Strategy)itemInfo.tagData).MinorVersion;
-                var lastele = getLastele.Last();
+                var maxBuildNumber = builds.Last();
 
-                var statusContext = new StrategyDashboardItemContext(itemInfo.MinBuild, lastele, itemInfo.association, 
+                var statusContext = new StrategyDashboardItemContext(itemInfo.MinBuild, maxBuildNumber, itemInfo.association, 
                     itemInfo.trialFinalization, launchViewEnabled, minorVersion, infos.Count.Equals(1));
 
 
@@ -83,8 +83,8 @@ namespace AppStore.Dashboard
 
                 // Whole days left in the trial, comparing dates only. An end date three days away
                 // gives 3, and a past date gives a negative value.
-                var tradialDays = (row.Context.TrialFinalization.Date.Subtract(DateTime.Now.Date)).Days;
-                row.SetVisible(row.Context.Association, itemInfo.status, tradialDays, "");
+                var trialDaysLeft = row.Context.TrialFinalization.Date.Subtract(DateTime.Now.Date).Days;
+                row.SetVisible(row.Context.Association, itemInfo.status, trialDaysLeft, "");
                 row.ProductLaunchViewModel.UpdateOpacity();
                 row.ShowBottomLine = true;
 
