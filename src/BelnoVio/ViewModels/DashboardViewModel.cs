@@ -31,10 +31,10 @@ namespace BelnoVio.ViewModels
             InitViewModel();
         }
 
-        public DashboardViewModel(UpdatesViewModel vpViewModel)
+        public DashboardViewModel(UpdatesViewModel versionsPendingViewModel)
         {
             InitViewModel();
-            VersionsPendingViewModel = vpViewModel;
+            VersionsPendingViewModel = versionsPendingViewModel;
         }
 
         private void InitViewModel()

@@ -73,11 +73,11 @@ namespace BelnoVio.ViewModels
         /// </summary>
         public void LaunchOptionsCommandExecute()
         {
-            var tempVar = IsPopupVisible;
+            var wasPopupVisible = IsPopupVisible;
             // Closes any other open popup.
             DashboardEventManager.OnDashBoardClicked();
             DashboardEventManager.OnDashBoardClicked += DashBoardWasClicked;
-            IsPopupVisible = !tempVar;
+            IsPopupVisible = !wasPopupVisible;
             DashboardEventManager.OnOptionsLaunchClick(Tag, IsPopupVisible);
         }
 

@@ -226,7 +226,7 @@ namespace BelnoVio.ViewModels
 
             // Names longer than 40 characters are cut. For example, a 45-character name becomes
             // its first 40 characters plus "...", 43 in all. A null name throws.
-            VersionUpdateItemViewModel responseVersion = new VersionUpdateItemViewModel
+            VersionUpdateItemViewModel updateItem = new VersionUpdateItemViewModel
             {
                 Id = itemInfo.ID,
                 ProductName = (itemInfo.name.Length > ItemNameMaxLength) ? itemInfo.name.Substring(0, ItemNameMaxLength) + "..." : itemInfo.name,
@@ -238,31 +238,31 @@ namespace BelnoVio.ViewModels
                 MinBuild = itemInfo.MinBuild,
                 IsWorkspaceEnabled=itemInfo.hasWorkspace,
             };
-            responseVersion.UpdateButtonClicked += VersionItemUpdateButtonClicked;
-            responseVersion.WorkspaceButtonClicked += new VersionUpdateItemViewModel.OnWorkspaceControlClickDelegate(VersionItemWorkspaceButtonClicked);
-            responseVersion.SetProductLaunch();
+            updateItem.UpdateButtonClicked += VersionItemUpdateButtonClicked;
+            updateItem.WorkspaceButtonClicked += new VersionUpdateItemViewModel.OnWorkspaceControlClickDelegate(VersionItemWorkspaceButtonClicked);
+            updateItem.SetProductLaunch();
             // ExpiringLinkText is set only for Expiring, Expired and qualifying Error items; for
             // any other status it keeps the item's default.
             switch (itemInfo.status)
             {
                 case Status.Expiring:
-                    responseVersion.ExpiringLinkText = GetExpiringText(itemInfo.expiration);
+                    updateItem.ExpiringLinkText = GetExpiringText(itemInfo.expiration);
                     break;
                 case Status.Expired:
-                    responseVersion.ExpiringLinkText = ExpiredText;
+                    updateItem.ExpiringLinkText = ExpiredText;
                     break;
                 case Status.Error:
                     // Shown as unavailable only when the active build compares at or above the
                     // strategy's first build. An empty Builds list makes First throw.
                     if (QuadaRoNetworkLibrary.GeneralUtils.CompareBuild(QuadaRoNetworkLibrary.GeneralUtils.GetActiveConfigurationFull(), strategy.Builds.First()) >= 0)
                     {
-                        responseVersion.ExpiringLinkText = PackageUnavailable;
+                        updateItem.ExpiringLinkText = PackageUnavailable;
                     }
                     break;
                 default:
                     break;
             }
-            return responseVersion;
+            return updateItem;
         }
 
         private void VersionItemWorkspaceButtonClicked(object tag, int behavior)
