@@ -402,17 +402,17 @@ namespace AppStore.Dashboard
             {
                 if (element.Equals(Visibility.Visible))
                 {
-                count += 1;
+                    count += 1;
+                }
             }
-        }
 
             foreach (var element in downloadingsTrials)
-        {
-                if (element.Equals(Visibility.Visible))
             {
-                count += 1;
+                if (element.Equals(Visibility.Visible))
+                {
+                    count += 1;
+                }
             }
-        }
 
             return count;
         }
@@ -425,7 +425,7 @@ namespace AppStore.Dashboard
         /// </summary>
         private DashboardItem ArrangeZIndex(int idx, DashboardItem item, bool isAdd = false)
         {
-            var zindex_len = 0;
+            var zindex_min = 0;
             var zindex_max = Int32.MaxValue;
 
             // first one
@@ -438,17 +438,16 @@ namespace AppStore.Dashboard
             if (StrategyList.Children.Count.Equals(1))
             {
                 var existing = StrategyList.Children[StrategyList.Children.Count - 1] as DashboardItem;
-                var zindex = existing.GetValue(Panel.ZIndexProperty);
 
                 if (idx.Equals(0))
                 {
-                    existing.SetValue(Panel.ZIndexProperty, zindex_len);
+                    existing.SetValue(Panel.ZIndexProperty, zindex_min);
                     item.SetValue(Panel.ZIndexProperty, zindex_max);
                 }
                 else
                 {
                     existing.SetValue(Panel.ZIndexProperty, zindex_max);
-                    item.SetValue(Panel.ZIndexProperty, zindex_len);
+                    item.SetValue(Panel.ZIndexProperty, zindex_min);
                 }
                 return item;
             }
@@ -514,7 +513,7 @@ namespace AppStore.Dashboard
                 DashboardItem item = null;
 
                 // An item in Error status never offers its workspace, whatever hasWorkspace says.
-                var itemHasWorkSpace = itemInfo.status == Status.Error ? false : itemInfo.hasWorkspace ? true : false;
+                var itemHasWorkSpace = itemInfo.status != Status.Error && itemInfo.hasWorkspace;
                 Log4NetHelper.LogInstance.InfoFormat("Adding Dashboard item, {0}:{1}:{2}:{3}", itemInfo.name, itemHasWorkSpace, itemInfo.status, itemInfo.ActiveVersionNumber);
 
                 // tagData must be an Item, and its Versions must be non-empty, because Last()
@@ -804,12 +803,12 @@ namespace AppStore.Dashboard
             WindowInteropHelper h = new WindowInteropHelper(this);
 
             System.IntPtr hWnd = h.Handle;
-            System.IntPtr HWND_TOP = new IntPtr(HWND_TOPMOST);
-            System.IntPtr HWND_BOTTOM = new IntPtr(HWND_NOTOPMOST);
+            System.IntPtr hWndTopmost = new IntPtr(HWND_TOPMOST);
+            System.IntPtr hWndNoTopmost = new IntPtr(HWND_NOTOPMOST);
             this.Topmost = true;
             BringWindowToTop(hWnd);
-            SetWindowPos(hWnd, HWND_TOP, 0, 0, 0, 0, flags);
-            SetWindowPos(hWnd, HWND_BOTTOM, 0, 0, 0, 0, flags);
+            SetWindowPos(hWnd, hWndTopmost, 0, 0, 0, 0, flags);
+            SetWindowPos(hWnd, hWndNoTopmost, 0, 0, 0, 0, flags);
             this.Topmost = false;
             BringWindowToTop(hWnd);
             if (IsIconic(hWnd))
