@@ -302,8 +302,8 @@ namespace BelnoVio
         private void ViewModel_SubscribeClicked(object tag)
         {
             Strategy strategy = (Strategy)tag;
-            string s = AgentUI.GetSeoFriendlyName(strategy.ItemName);
-            AgentUI.ShowSubscriptionPage(s);
+            string friendlyName = AgentUI.GetSeoFriendlyName(strategy.ItemName);
+            AgentUI.ShowSubscriptionPage(friendlyName);
         }
 
         private void ViewModel_VersionRequiredClicked(object tag)
@@ -373,8 +373,8 @@ namespace BelnoVio
         private void viewWorkspace_OnSubscribeClick(object tag)
         {
             Strategy strategy = (Strategy)tag;
-            string s = AgentUI.GetSeoFriendlyName(strategy.ItemName);
-            AgentUI.ShowSubscriptionPage(s);
+            string friendlyName = AgentUI.GetSeoFriendlyName(strategy.ItemName);
+            AgentUI.ShowSubscriptionPage(friendlyName);
         }
 
         private void viewWorkspace_OnVersionRequiredClick(object tag)
@@ -487,12 +487,12 @@ namespace BelnoVio
                 Log4NetHelper.LogInstance.InfoFormat("Adding Dashboard item, {0}:{1}:{2}:{3}", itemInfo.name, itemHasWorkspace, itemInfo.status, itemInfo.ActiveVersionNumber);
 
                 // tagData must be an Item. The cast throws for any other type.
-                List<Strategy> lst = ((Item)itemInfo.tagData).Versions;
-                ViewModel.SetPendingUpdate(itemInfo.name, itemInfo, lst);
+                List<Strategy> versions = ((Item)itemInfo.tagData).Versions;
+                ViewModel.SetPendingUpdate(itemInfo.name, itemInfo, versions);
                 
                 // The version comes from the first build of the last entry in Versions, so
                 // Versions and that entry's Builds must both be non-empty.
-                string version = lst.Last().Builds.First();
+                string version = versions.Last().Builds.First();
 
 
                 if (itemInfo.association == AssociationType.Subscription)
@@ -755,13 +755,13 @@ namespace BelnoVio
             WindowInteropHelper interHelper = new WindowInteropHelper(this);
             var hwnd = interHelper.Handle;
 
-            IntPtr HWND_TOPMOST = new IntPtr(-1);
-            IntPtr HWND_NOTOPMOST = new IntPtr(-2);
+            IntPtr hWndTopmost = new IntPtr(HWND_TOPMOST);
+            IntPtr hWndNoTopmost = new IntPtr(HWND_NOTOPMOST);
 
             this.Topmost = true;
             BringWindowToTop(hwnd);
-            SetWindowPos(hwnd, HWND_TOPMOST, 0, 0, 0, 0, flags);
-            SetWindowPos(hwnd, HWND_NOTOPMOST, 0, 0, 0, 0, flags);
+            SetWindowPos(hwnd, hWndTopmost, 0, 0, 0, 0, flags);
+            SetWindowPos(hwnd, hWndNoTopmost, 0, 0, 0, 0, flags);
             this.Topmost = false;
             BringWindowToTop(hwnd);
 

@@ -113,8 +113,8 @@ namespace BelnoVio
         /// </summary>
         public void Show(bool show)
         {
-            bool show_ = show && listBox.Items.Count > 0;
-            Visibility = show_ ? Visibility.Visible : Visibility.Hidden;
+            bool visible = show && listBox.Items.Count > 0;
+            Visibility = visible ? Visibility.Visible : Visibility.Hidden;
             helpControl.Visibility = System.Windows.Visibility.Collapsed;
         }
 

@@ -422,9 +422,7 @@ namespace AppStore.Dashboard.Controls
 			AutoInstallVisible = Visibility.Hidden;
 			if (context.Association == AssociationType.Trial)
 			{
-				TimeSpan diffdate;
-				DateTime tempdate = (context.TrialFinalization.Date);
-				diffdate = tempdate.Subtract(DateTime.Now.Date);
+				TimeSpan diffdate = context.TrialFinalization.Date.Subtract(DateTime.Now.Date);
 				
 				// Example: a trial finishing on the 10th, seen on the 7th, gives 3 days and the
 				// multi-day text; on the 9th it gives 1 and the singular text.
